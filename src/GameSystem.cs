@@ -143,6 +143,7 @@ public class GameSystem : MonoBehaviour
             achievement_menu = GameObject.Find("Canvas/AchievementMenu");
             setting_menu = GameObject.Find("Canvas/SettingMenu");
             infor_menu = GameObject.Find("Canvas/InforMenu");
+            levelUp_menu = GameObject.Find("Canvas/LevelUpMenu");
             panel = GameObject.Find("Canvas/Panel");
             sound = GameObject.Find("Canvas/SettingMenu/Sound").GetComponent<Image>();
             video = GameObject.Find("Canvas/SettingMenu/Video").GetComponent<Image>();
@@ -345,40 +346,40 @@ public class GameSystem : MonoBehaviour
     }
 
     //玩家获得道具
-    public static void GetItem(int itemID,int number=1)
+    public static void GetItem(int itemID,int item_num=1)
     {
         // Has an effect only in the play scene; calls made from other scenes are ignored.
         if (Application.loadedLevel == 1)
         {
-            // An ID of 0 or below is treated as coins, with number as the amount. Item 0 itself is
+            // An ID of 0 or below is treated as coins, with item_num as the amount. Item 0 itself is
             // never tracked as an item.
             if(itemID>0)
             {
                 int id = getItemID.IndexOf(itemID);
                 if (id >= 0)
                 {
-                    GetItemNumber[id]+=number;
+                    GetItemNumber[id]+=item_num;
                 }
                 else
                 {
                     getItemID.Add(itemID);
-                    GetItemNumber.Add(number);
+                    GetItemNumber.Add(item_num);
                 }
                 // Stock is capped at the shop limit, but the run summary still shows the full
                 // count picked up.
-                item_haveNum[itemID] = Mathf.Min(item_haveNum[itemID] + number, ShopMenu.item_limit[itemID]);
+                item_haveNum[itemID] = Mathf.Min(item_haveNum[itemID] + item_num, ShopMenu.item_limit[itemID]);
             }
             else
             {
-                AddCoin(number);
+                AddCoin(item_num);
             }
-            // Looked up even for coin pickups, so itemID must be a valid index into item_names.
-            if (ShopMenu.item_names[itemID]=="大转盘")
+            // Looked up only for items: coin pickups (itemID below 0) have no name.
+            if (itemID > 0 && ShopMenu.item_names[itemID]=="大转盘")
             {
                 rotaryTimes += 1;
             }
             getItems[0].FindChild("Icon").GetComponent<Image>().sprite = itemID>=0? ShopMenu.item_icons[itemID] : ShopMenu._coinsIcon;
-            getItems[0].FindChild("Icon/Text").GetComponent<Text>().text = "x"+number.ToString();
+            getItems[0].FindChild("Icon/Text").GetComponent<Text>().text = "x"+item_num.ToString();
             getItems[0].GetComponent<Animator>().Play("getItemBubble");
             // Placed in screen space above the player, so the pool's camera c must be the one
             // following the player.

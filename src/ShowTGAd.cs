@@ -29,12 +29,13 @@ public class ShowTGAd : MonoBehaviour {
 		Together.TGSDK.SetDebugModel(false);
 		Together.TGSDK.Initialize (appID);
 		Together.TGSDK.PreloadAd();
-		// One success callback serves every ad and runs the reward delegate that was set last.
+		// One success callback serves every ad; the reward set by ShowAd is granted once, then cleared.
 		Together.TGSDK.AdShowSuccessCallback = (ret) =>
 		{
 			if(ad_closeDelegate != null)
 			{
 				ad_closeDelegate();
+				ad_closeDelegate = null;
 			}
 		};
 	}
