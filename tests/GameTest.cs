@@ -13,11 +13,17 @@ using Xunit;
 /// </summary>
 public abstract class GameTest : IDisposable
 {
-    readonly string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
+    static readonly string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
 
     protected void Boot(params string[] save)
     {
         File.WriteAllLines(prefs, save);
+        Reboot();
+    }
+
+    /// <summary>Starts the game again on the save as it is now.</summary>
+    protected static void Reboot()
+    {
         PlayerPrefs.Path = prefs;
         UnityEngine.Random.InitState(11);
         Engine.Exceptions = 0;

@@ -113,8 +113,10 @@ public class PlayJobs : GameTest
     {
         Boot("Coins=7");
         StartRun();
+        var coin = CreateLayer.useFood[0];
         CreateLayer.CreatFood(EFood.Gold01, Hero.position + .25f * Vector3.up);
         Commands.Wait(1);
+        Assert.Contains(coin, CreateLayer.useFood);
         Assert.Equal(12, GameSystem.coins);
         Assert.Equal("12", Text("Canvas/Coins/Text"));
         Assert.Equal("x5", Text("Canvas/GameUI/GetItem000/Icon/Text"));
