@@ -106,6 +106,11 @@ public abstract class GameTest : IDisposable
     protected static Platform[] Platforms(Func<Platform, bool> which) =>
         CreateLayer.showPlat.Where(p => p.myLayer > 0).Where(which).OrderBy(p => p.myLayer).ToArray();
 
+    /// <summary>A plain platform one or two layers above, within the hero's jump.</summary>
+    protected static Platform Reachable(int from, string tag = "Platform") =>
+        Platforms(p => Plat(p) == tag && Barrier(p).barrier == EBarriers.Normal && p.myLayer > from
+                       && p.myLayer <= from + 2 && Aim(p.transform.position).HasValue).FirstOrDefault();
+
     protected static Barries Barrier(Platform p) => p.transform.FindChild("Barrier").GetComponent<Barries>();
 
     protected static string Plat(Platform p) => p.transform.FindChild("Plat").gameObject.activeSelf

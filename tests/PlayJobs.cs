@@ -5,10 +5,6 @@ using Xunit;
 /// <summary>Jobs 12 to 19 of JOBS.md: a run in the play scene, scene 1.</summary>
 public class PlayJobs : GameTest
 {
-    static Platform Reachable(int from, string tag = "Platform") =>
-        Platforms(p => Plat(p) == tag && Barrier(p).barrier == EBarriers.Normal && p.myLayer > from
-                       && p.myLayer <= from + 2 && Aim(p.transform.position).HasValue).FirstOrDefault();
-
     [Fact]
     public void ARun_AimsJumpsAndLandsOnAPlatformForItsLayer()
     {

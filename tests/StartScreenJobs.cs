@@ -116,16 +116,17 @@ public class StartScreenJobs : GameTest
     public void Ranking_ShowsTheTopFiveWithNewRecordsHighlightedOnce()
     {
         Boot("Ranking000=30", "Ranking001=10");
-        GameSystem.AddNewRanking(20);
-        Boot("Ranking000=30", "Ranking001=20", "Ranking002=10");
-        GameSystem.newRanking.Add(1);
+        StartRun();
+        JumpTo(Reachable(0).transform.position);
+        int layer = Player.MaxLayer;
+        for (int i = 0; i < 1500 && GameSystem.now_state != EGameState.Over; i++) Commands.Wait(1);
         Commands.Press("Home");
         Assert.Equal("GetRank", State("Canvas/Ranking"));
 
         Commands.Press("OpenRanking");
-        Assert.Equal("Ranking\n<color=#0000FF>1</color>\n<color=#CD661D>2</color>\n<color=#0000FF>3</color>",
+        Assert.Equal("Ranking\n<color=#0000FF>1</color>\n<color=#0000FF>2</color>\n<color=#CD661D>3</color>",
             Text("Canvas/RankingMenu/Ranking"));
-        Assert.Equal("Score\n<color=#0000FF>30</color>\n<color=#CD661D>20</color>\n<color=#0000FF>10</color>",
+        Assert.Equal($"Score\n<color=#0000FF>30</color>\n<color=#0000FF>10</color>\n<color=#CD661D>{layer}</color>",
             Text("Canvas/RankingMenu/Score"));
         Assert.Equal("OpenMenu", State("Canvas/RankingMenu"));
         Assert.Equal("Null", State("Canvas/Ranking"));
