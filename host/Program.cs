@@ -1,6 +1,5 @@
 // The start: loads scene 0 and plays the game from typed commands, one a line (see README.md).
 using System;
-using UnityEngine;
 
 public static class Program
 {
