@@ -118,6 +118,7 @@ public class CreateLayer : MonoBehaviour
     {
         minLayer = 0;
         maxLayer = 0;
+        last_buffLayer = 0;
         while (showPlat.Count > 0)
         {
             showPlat[0].SetPos(new Vector3(-10, -10, 0));
@@ -340,7 +341,7 @@ public class CreateLayer : MonoBehaviour
             }
             else
             {
-                CreatFood(EFood.Gold01, new Vector3(i - 2, 120 * level + cane_foodsPos[i], 0));
+                CreatFood(EFood.Gold02, new Vector3(i - 2, 120 * level + cane_foodsPos[i], 0));
             }
         }
     }

@@ -182,6 +182,8 @@ public class GameSystem : MonoBehaviour
             {
                 getItems.RemoveAt(0);
             }
+            getItemID.Clear();
+            GetItemNumber.Clear();
             for (int i = 0; i < 4; i++)
             {
                 getItems.Add(GameObject.Find("Canvas/GameUI/GetItem00" + i.ToString()).transform);
@@ -250,8 +252,7 @@ public class GameSystem : MonoBehaviour
             }
             print("not get any things");
         }
-        // Cleared only after the summary is drawn and before the save, so the next run starts with
-        // empty lists.
+        // Cleared only after the summary is drawn and before the save.
         while (getItemID.Count > 0)
         {
             getItemID.RemoveAt(0);

@@ -46,6 +46,11 @@ public class PlayJobs : GameTest
         Assert.Equal("最高记录：20", Text("Record/record/Text"));
         Assert.Equal(116.1f, GameObject.Find("Cane").transform.position.y, 3);
         Assert.Equal(5, CreateLayer.showFood.Count(f => f.transform.position.y > 116));
+        // From cane level 4 the outer columns are the third tier, Gold02.
+        CreateLayer.ShowCane(4);
+        Assert.Equal(new[] { "itemPickup4", "itemPickup3", "itemPickup3", "itemPickup3", "itemPickup4" },
+            CreateLayer.showFood.Where(f => f.transform.position.y > 400).OrderBy(f => f.transform.position.x)
+                .Select(f => f.GetComponent<SpriteRenderer>().sprite.name));
         Assert.Equal(14, CreateLayer.showPlat.Max(p => p.myLayer));
 
         while (Player.MaxLayer < 7) JumpTo(Reachable(Player.MaxLayer).transform.position);
@@ -179,10 +184,16 @@ public class PlayJobs : GameTest
         Commands.Press("Continue");
         Assert.Equal(EGameState.Play, GameSystem.now_state);
         Assert.Equal("ContinueInGame", State("Canvas/PauseUI"));
+        CreateLayer.CreatFood(EFood.Star, Hero.position + .25f * Vector3.up);
+        Commands.Wait(1);
+        Assert.NotEmpty(GameSystem.getItemID);
 
+        // The new run starts with none of the pickups of the run it left.
         Commands.Press("Restart");
         Assert.Equal(1, Application.loadedLevel);
         Assert.Equal(EGameState.Start, GameSystem.now_state);
+        Assert.Empty(GameSystem.getItemID);
+        Assert.Empty(GameSystem.GetItemNumber);
         Commands.Press("Home");
         Assert.Equal(0, Application.loadedLevel);
     }

@@ -174,6 +174,17 @@ public class Rules : GameTest
         }
         Assert.All(low, k => Assert.True(k == EBarriers.Normal || k == EBarriers.Spine));
         Assert.InRange(low.Count(k => k == EBarriers.Spine) / (float)low.Count, .08f, .22f);
+
+        // The last buff came near layer 50; a restart lets buffs come again past layer 20.
+        Commands.Press("Restart");
+        Commands.Wait(1);
+        int buffLayer = 21;
+        while (buffLayer < 60 && !CreateLayer.showFood.Any(f => f.GetComponent<SpriteRenderer>().sprite.name.StartsWith("buff")))
+        {
+            Recycle();
+            CreateLayer.CreatePlatform(buffLayer++);
+        }
+        Assert.True(buffLayer < 60);
     }
 
     static int Ice(int layer)
