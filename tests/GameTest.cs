@@ -31,8 +31,6 @@ public abstract class GameTest : IDisposable
         // A fresh process: the statics that loading a save does not reset.
         GameSystem.unLockMode.Clear();
         GameSystem.newRanking.Clear();
-        GameSystem.getItemID.Clear();
-        GameSystem.GetItemNumber.Clear();
         GameSystem.gameMode = EGameMode.Normal;
         GameStartScence.double_endTime = default;
         ShopMenu.buyMenu_isOpen = false;
