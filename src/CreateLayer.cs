@@ -167,7 +167,7 @@ public class CreateLayer : MonoBehaviour
             //高度到拐杖出现
             if (MoveCamera.player.position.y - cane.position.y > 50)
             {
-                ShowCane(cane_lv++);
+                ShowCane(++cane_lv);
             }
 
             //清除下落的食品
@@ -269,9 +269,9 @@ public class CreateLayer : MonoBehaviour
         }
         int rand = Random.Range(0, maxPower);
         int result=1;
-        // This is a weighted pick. Because of the strict ">", a rand equal to a weight stays in
-        // that bucket. The result is then shifted to start at 0.
-        while (rand > nowPlatPower[colum][result])
+        // This is a weighted pick: a rand below a weight stays in that bucket. The result is then
+        // shifted to start at 0.
+        while (rand >= nowPlatPower[colum][result])
         {
             rand -= nowPlatPower[colum][result];
             result++;

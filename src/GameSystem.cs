@@ -133,6 +133,8 @@ public class GameSystem : MonoBehaviour
             // Loading has to happen before the tutorial check and the sprite choices below, since
             // both read flags restored from the save.
             LoadData();
+            back_sound.mute = !sound_isOpen;
+            button_down.mute = !video_isOpen;
             // The shop hint appears only after the first-game tutorial is done, and only once.
             if (should_teach[1] && !should_teach[0])
             {
@@ -487,6 +489,7 @@ public class GameSystem : MonoBehaviour
                     {
                         item_haveNum[ModeMenu.modNeedItemID[modeID - 1][i]] -= ModeMenu.modNeedNum[modeID - 1][i];
                     }
+                    SaveData();
                     ShopMenu.ShowBubble("新模式解锁成功！", null, -1);
                     ModeMenu.ResetModeMenu();
                 }
@@ -569,7 +572,7 @@ public class GameSystem : MonoBehaviour
     {
         button_down.clip = button_downClip;
         button_down.Play();
-        // Saved before quitting, since progress is otherwise written only at game over.
+        // Saved before quitting, since progress is otherwise written only at game over or a mode unlock.
         SaveData();
         Application.Quit();
     }

@@ -401,7 +401,7 @@ public class Platform : MonoBehaviour
             else if (layer < 400)
                 target = 70;
             else
-                target = (int)Mathf.Lerp(90, 5, (layer - 460) / 40);
+                target = (int)Mathf.Lerp(90, 5, (layer - 400f) / 40);
         }
         
         return ranNum < target;

@@ -202,9 +202,8 @@ public class Player : MonoBehaviour
             game_loopTime = game_realTime;
 
             // Wraps the shared clock at 12 s, which is a common multiple of all platform loop
-            // times (4, 3, 2.4), so obstacles do not skip. This only subtracts once, so it assumes
-            // game_realTime is below 24.
-            if (game_loopTime > 12)
+            // times (4, 3, 2.4), so obstacles do not skip.
+            while (game_loopTime > 12)
             {
                 game_loopTime -= 12;
             }

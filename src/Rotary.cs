@@ -88,7 +88,7 @@ public class Rotary : MonoBehaviour {
 		// subtracted until r falls within one slot's weight.
 		int r = Random.Range(0,num);
 		for (int i = 0; i < 10; i++) {
-			if (r <= random_list[show_item[i]][2]) {
+			if (r < random_list[show_item[i]][2]) {
 				listID = show_item[i];
 				pos = i;
 				getItemID = random_list[listID][0];
@@ -139,7 +139,7 @@ public class Rotary : MonoBehaviour {
 		return sprite;
 	}
 	
-	void FixedUpdate () {
+	void Update () {
 		if (!start_rotate) {
 			// ======================================================================
 			//   Input.GetMouseButton(0) :  点击指针只有当旋转次数大于0 才能周转
@@ -149,7 +149,7 @@ public class Rotary : MonoBehaviour {
 				start_rotate = false;
 				lastMouse_pos = c.ScreenToWorldPoint(Input.mousePosition) ;
 				// A drag only counts if the press lands within a squared distance of 105 from the
-				// world origin. Otherwise can_rotate stays false and no spin is animated.
+				// world origin. Otherwise can_rotate stays false and the release is ignored.
 				can_rotate = lastMouse_pos.sqrMagnitude < 105 ;
 			}
 			
@@ -174,7 +174,7 @@ public class Rotary : MonoBehaviour {
 				touchTime += Time.deltaTime;
 			}
 			
-			if(Input.GetMouseButtonUp(0)) {
+			if(Input.GetMouseButtonUp(0) && can_rotate) {
 				if(GameSystem.rotaryTimes > 0)
 				{
 					// A release whose last frame moved 1 degree or less is rejected, and no spin

@@ -210,8 +210,8 @@ public class ShopMenu : MonoBehaviour {
 
 	// 买
 	private void Buy(){
-		// Compares only the count already owned, not the count after adding chooseNum.
-		if(GameSystem.item_haveNum[chooseID] <= item_limit[chooseID])
+		// Compares the count after adding chooseNum with the limit.
+		if(GameSystem.item_haveNum[chooseID] + chooseNum <= item_limit[chooseID])
 		{
 			// Items are added only when AddCoin returns true for the negative amount.
 			if(GameSystem.AddCoin(- item_values [chooseID] * chooseNum))

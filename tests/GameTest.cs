@@ -32,6 +32,7 @@ public abstract class GameTest : IDisposable
         GameSystem.unLockMode.Clear();
         GameSystem.newRanking.Clear();
         GameSystem.gameMode = EGameMode.Normal;
+        GameSystem.sound_isOpen = GameSystem.video_isOpen = true;
         GameStartScence.double_endTime = default;
         ShopMenu.buyMenu_isOpen = false;
         Rotary.start_rotate = Rotary.can_rotate = false;

@@ -109,12 +109,12 @@ public class Rules : GameTest
         Assert.Equal("出售失败", Text("Canvas/Bubble/Text02"));
         Assert.Equal(760, GameSystem.coins);
 
-        Boot("Teach000=False", "Coins=100000", "ItemHaveNumber000=6");
+        Boot("Teach000=False", "Coins=100000", "ItemHaveNumber000=5");
         Commands.Press("TouchItem", "0");
         Commands.Press("OpenNumUI", "true");
         Commands.Press("Ok_to_BuyorSell");
         Assert.Equal("物品达到上限", Text("Canvas/Bubble/Text02"));
-        Assert.Equal(6, GameSystem.item_haveNum[0]);
+        Assert.Equal(5, GameSystem.item_haveNum[0]);
     }
 
     [Fact]
@@ -175,6 +175,11 @@ public class Rules : GameTest
         Assert.All(low, k => Assert.True(k == EBarriers.Normal || k == EBarriers.Spine));
         Assert.InRange(low.Count(k => k == EBarriers.Spine) / (float)low.Count, .08f, .22f);
 
+        // The movers' shared clock wraps at 12 s however long the run.
+        Player.game_realTime = 30;
+        Commands.Wait(1);
+        Assert.InRange(Player.game_loopTime, 6, 6.1f);
+
         // The last buff came near layer 50; a restart lets buffs come again past layer 20.
         Commands.Press("Restart");
         Commands.Wait(1);
@@ -206,6 +211,7 @@ public class Rules : GameTest
         StartRun();
         Assert.Equal(0, Ice(150));
         Assert.InRange(Ice(300), 165, 195);
+        Assert.InRange(Ice(420), 70, 120);
         Commands.Press("Home");
         Commands.Press("StartGame");
         Commands.Press("ChooseMode", "2");

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -53,6 +54,11 @@ public class StartScreenJobs : GameTest
         Commands.Press("ChooseMode", "2");
         Assert.Equal(1, Application.loadedLevel);
         Assert.Equal(EGameMode.Ice, GameSystem.gameMode);
+
+        // The unlock is saved: leaving the run by Home does not give the items back.
+        Commands.Wait(10);
+        Commands.Press("Home");
+        Assert.Equal(new[] { 0, 1 }, new[] { GameSystem.item_haveNum[3], GameSystem.item_haveNum[4] });
     }
 
     [Fact]
@@ -95,6 +101,12 @@ public class StartScreenJobs : GameTest
         Commands.Press("OpenRotary");
         int coins = GameSystem.coins, items = 0;
         foreach (int n in GameSystem.item_haveNum) items += n;
+
+        // A drag that starts off the wheel's centre neither spins nor grants anything.
+        Commands.Drag(270, 800, 470, 800, 5);
+        Assert.False(Rotary.start_rotate);
+        Assert.Equal(coins, GameSystem.coins);
+        Assert.Equal(items, GameSystem.item_haveNum.Sum());
 
         Commands.Drag(270, 480, 470, 480, 5);
         Assert.True(Rotary.start_rotate);
@@ -148,6 +160,9 @@ public class StartScreenJobs : GameTest
         Commands.Key(KeyCode.Home);
         Assert.Equal("False", PlayerPrefs.GetString("Sound"));
         Assert.Equal("False", PlayerPrefs.GetString("Video"));
+        Reboot();
+        Assert.True(Get<AudioSource>("Main Camera").mute);
+        Assert.True(Get<AudioSource>("Canvas").mute);
     }
 
     [Fact]
