@@ -99,8 +99,7 @@ public class StartScreenJobs : GameTest
     {
         Boot(Played);
         Commands.Press("OpenRotary");
-        int coins = GameSystem.coins, items = 0;
-        foreach (int n in GameSystem.item_haveNum) items += n;
+        int coins = GameSystem.coins, items = GameSystem.item_haveNum.Sum();
 
         // A drag that starts off the wheel's centre neither spins nor grants anything.
         Commands.Drag(270, 800, 470, 800, 5);
@@ -115,9 +114,7 @@ public class StartScreenJobs : GameTest
         Assert.Equal(4, GameSystem.rotaryTimes);
         Assert.Equal("X4", Text("Canvas/RotaryMenu/Son/RotaryTimes/Text"));
         Assert.Equal("恭喜获得", Text("Canvas/Bubble/Text01"));
-        int after = 0;
-        foreach (int n in GameSystem.item_haveNum) after += n;
-        Assert.True(GameSystem.coins > coins || after > items);
+        Assert.True(GameSystem.coins > coins || GameSystem.item_haveNum.Sum() > items);
 
         Commands.Drag(270, 480, 280, 480, 20);
         Assert.Equal("大力旋转", Text("Canvas/WarningInfor/Son/Title"));
