@@ -77,7 +77,7 @@ public class Platform : MonoBehaviour
             nowPos = limit_pos[0];
         }
         
-        barrerObj.transform.localPosition = new Vector3(0, nowPos, 0);
+        barrerObj.localPosition = new Vector3(0, nowPos, 0);
 
         // The spine only counts as a live hazard while it sits below the platform's local origin
         // (nowPos < 0).
@@ -179,7 +179,7 @@ public class Platform : MonoBehaviour
             myBarrier.my_audio.volume = 0;
         }
 
-        barrerObj.transform.localPosition = new Vector3(nowPos, 0, 0);
+        barrerObj.localPosition = new Vector3(nowPos, 0, 0);
     }
 
     /// <summary>
@@ -200,9 +200,9 @@ public class Platform : MonoBehaviour
         Left = Random.Range(0f, 2f) > 1;
         transform.localScale = new Vector3(.4f, .4f, 0);
 
-        // Enum values 5 and above are side-wall obstacles placed at x = ±2.8. On the left side the
+        // Bees (NBee and above) are side-wall obstacles placed at x = ±2.8. On the left side the
         // sprite is mirrored so it faces inward.
-        if ((int)barrier >= 5)
+        if (barrier >= EBarriers.NBee)
         {
             if (Random.Range(0f, 2f) > 1)
             {
@@ -232,24 +232,24 @@ public class Platform : MonoBehaviour
         myBarrier.barrier = barrier;
         myBarrier.isIce = isIce;
 
-        // Values above 2 are active hazards from the start. Spine overrides this every FixedUpdate
-        // through MoveSpine.
-        myBarrier.barrier_isOK = (int)barrier > 2;
+        // Kinds above MovePlat are active hazards from the start. Spine overrides this every
+        // FixedUpdate through MoveSpine.
+        myBarrier.barrier_isOK = barrier > EBarriers.MovePlat;
 
-        barrier_cColl.enabled = (int)barrier > 2;
+        barrier_cColl.enabled = barrier > EBarriers.MovePlat;
         barrier_bColl.enabled = barrier == EBarriers.Spine;
 
         #region 控制平台是否启用
 	    
-        if ((int)barrier <= 2)
+        if (barrier <= EBarriers.MovePlat)
         {
-            platObj.gameObject.SetActive(true);
+            platObj.SetActive(true);
             
             // Above layer 10, edge platforms (posX 0 or 4) of the plain type get an alternate
             // sprite pair about one time in three. Each check draws a fresh random number.
-            if ((int)barrier == 0 && Random.Range(0f, 3f) < 1 && layer > 10 && posX == 0)
+            if (barrier == EBarriers.Normal && Random.Range(0f, 3f) < 1 && layer > 10 && posX == 0)
                 plat_sprite.sprite = isIce ? GameParam._plat_s[5] : GameParam._plat_s[4];
-            else if ((int)barrier == 0 && Random.Range(0f, 3f) < 1 && layer > 10 && posX == 4)
+            else if (barrier == EBarriers.Normal && Random.Range(0f, 3f) < 1 && layer > 10 && posX == 4)
                 plat_sprite.sprite = isIce ? GameParam._plat_s[7] : GameParam._plat_s[6];
             else
                 plat_sprite.sprite = isIce ? GameParam._plat_s[3] : GameParam._plat_s[(int)barrier];
@@ -258,16 +258,16 @@ public class Platform : MonoBehaviour
         }
         else
         {
-            platObj.gameObject.SetActive(false);
+            platObj.SetActive(false);
         }
 
         #endregion
 
         #region 控制障碍物是否启用
 
-        // The barrier object is needed for Spine and every type from 2 up, including MovePlat,
-        // whose movement is carried out through it.
-        barrerObj.gameObject.SetActive(barrier == EBarriers.Spine || (int)barrier >= 2);
+        // The barrier object is needed for Spine and every type from MovePlat up. MovePlat's
+        // movement is carried out through it.
+        barrerObj.gameObject.SetActive(barrier == EBarriers.Spine || barrier >= EBarriers.MovePlat);
 
         switch (barrier)
         {
@@ -353,9 +353,9 @@ public class Platform : MonoBehaviour
         
         #endregion
 
-        // Only hazard types above 2 loop their clip. The mute follows the game's sound setting at
-        // creation time.
-        myBarrier.my_audio.loop = (int)barrier > 2;
+        // Only hazard types above MovePlat loop their clip. The mute follows the game's sound
+        // setting at creation time.
+        myBarrier.my_audio.loop = barrier > EBarriers.MovePlat;
         myBarrier.my_audio.mute = !GameSystem.video_isOpen;
         myBarrier.my_audio.Play();
     }
