@@ -17,10 +17,9 @@ public class Food : MonoBehaviour {
 	}
 	
     //重置信息
-    public void ResetFood(int f,int layer,int posX)
+    public void ResetFood(int type,int layer,int posX)
     {
-        int type = f;
-        myType = (EFood)f;
+        myType = (EFood)type;
         // Type 10 falls into the buff branch and would index -11. Ids 20 and up map into
         // _buffSprites from 21.
         if (type < 10)

@@ -43,7 +43,7 @@ public class ModeMenu : MonoBehaviour
         all_mode[0].FindChild("Lock").gameObject.SetActive(false);
         for (int i = 1; i < all_mode.Length; i++)
         {
-            bool t = (GameSystem.unLockMode.IndexOf(((EGameMode)i)) >= 0);
+            bool t = (GameSystem.unLockMode.IndexOf((EGameMode)i) >= 0);
             // An unlocked mode with a record of 0 shows "无记录" rather than a score of zero.
             all_mode[i].FindChild("Record").GetComponent<Text>().text = t ?
                 (GameSystem.mode_recorde[i] == 0 ? "无记录" : "记录：" + GameSystem.mode_recorde[i]) : "未解锁";

@@ -155,7 +155,7 @@ public class Platform : MonoBehaviour
         {
             // Outward leg. At limit_time[0] = 1.25 with ratio 8 this reaches -10, which is
             // limit_pos[0] for NBee. FBee gives 1 * 12 = 12, matching its -12.
-            nowPos = -time_ratio * (moveTime);
+            nowPos = -time_ratio * moveTime;
             barrerObj.localScale = Vector3.one;
             myBarrier.my_audio.volume = .3f;
         }

@@ -220,7 +220,7 @@ public class ShopMenu : MonoBehaviour {
 				if(chooseID <= 1)
 				{
 					// Runs for IDs 0 and 1 alike, always repricing item 0 from item 0's count.
-					item_values[0] = 40 * (int)Mathf.Pow(2.0f,(float)GameSystem.item_haveNum[0]);
+					item_values[0] = 40 * (int)Mathf.Pow(2.0f,GameSystem.item_haveNum[0]);
 				}
 				else if(chooseID == 5){
 					// Item 5 raises both its owned count and the spin allowance.
@@ -274,7 +274,7 @@ public class ShopMenu : MonoBehaviour {
 		
 		icon_show.sprite = number > 0 ? icon : _nullIcon;
 
-		number_show.text = number > 0 ? "X" + (number).ToString() : string.Empty;
+		number_show.text = number > 0 ? "X" + number.ToString() : string.Empty;
 
 		GameObject.Find("Canvas/Bubble").GetComponent<Animator>().Play("ShowBubble");
 	}
