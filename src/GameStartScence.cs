@@ -19,7 +19,7 @@ public class GameStartScence : MonoBehaviour {
         if (todayDate!=nowDate)
         {
             todayDate = nowDate;
-            for (int i = 0; i < 10; i++)
+            for (int i = 0; i < Rotary.show_item.Length; i++)
 			{
                 Rotary.show_item[i] = Random.Range(0,Rotary.random_list.Length);
 			}

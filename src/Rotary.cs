@@ -64,7 +64,7 @@ public class Rotary : MonoBehaviour {
 	// 更改显示的item
 	public static void ShowItem()
 	{
-		for (int i = 0; i < 10; i++) {
+		for (int i = 0; i < show_item.Length; i++) {
 			int itemID = random_list [show_item [i]] [0];
 			int num = random_list [show_item [i]] [1];
 			
@@ -81,13 +81,13 @@ public class Rotary : MonoBehaviour {
 		
 		int pos = 0 ;
 		int num = 0 ;
-		for (int i = 0; i < 10; i++) {
+		for (int i = 0; i < show_item.Length; i++) {
 			num += random_list[show_item[i]][2];
 		}
 		// Random.Range(int,int) excludes num, so r is in [0, num). Each slot's weight is
 		// subtracted until r falls within one slot's weight.
 		int r = Random.Range(0,num);
-		for (int i = 0; i < 10; i++) {
+		for (int i = 0; i < show_item.Length; i++) {
 			if (r < random_list[show_item[i]][2]) {
 				listID = show_item[i];
 				pos = i;
