@@ -254,26 +254,26 @@ public class CreateLayer : MonoBehaviour
     //随机一个攀台种类
     static int RandomID(int layer,bool onlyOne)
     {
-        int colum = 0;
-        // Row 0 of the table holds upper layer limits. This picks the first row whose limit is at
-        // least the layer, and otherwise the last row.
-        while (layer > nowPlatPower[colum][0] && colum < nowPlatPower.Length - 1)
+        int row = 0;
+        // Entry 0 of each row holds its upper layer limit. This picks the first row whose limit is
+        // at least the layer, and otherwise the last row.
+        while (layer > nowPlatPower[row][0] && row < nowPlatPower.Length - 1)
         {
-            colum++;
+            row++;
         }
         int maxPower = 0;
         // This sums the weights in columns 1..7 only. Row entries past index 7 are ignored.
-        for (int i = 1; i <= 7 && i < nowPlatPower[colum].Length; i++)
+        for (int i = 1; i <= 7 && i < nowPlatPower[row].Length; i++)
         {
-            maxPower += nowPlatPower[colum][i];
+            maxPower += nowPlatPower[row][i];
         }
         int rand = Random.Range(0, maxPower);
         int result=1;
         // This is a weighted pick: a rand below a weight stays in that bucket. The result is then
         // shifted to start at 0.
-        while (rand >= nowPlatPower[colum][result])
+        while (rand >= nowPlatPower[row][result])
         {
-            rand -= nowPlatPower[colum][result];
+            rand -= nowPlatPower[row][result];
             result++;
         }
         result--;

@@ -594,26 +594,26 @@ public class GameSystem : MonoBehaviour
         button_down.clip = button_downClip;
         button_down.Play();
 
-        string i = "Ranking";
-        string j = "Score";
+        string rank_column = "Ranking";
+        string score_column = "Score";
         for (int k = 0; k < 5; k++)              //显示玩家分数排行
         {
             if (score_ranking[k] > 0)
             {
                 if (newRanking.IndexOf(k) >= 0)
                 {
-                    i += string.Format("\n<color=#CD661D>{0}</color>", (k + 1).ToString());
-                    j += string.Format("\n<color=#CD661D>{0}</color>", score_ranking[k].ToString());
+                    rank_column += string.Format("\n<color=#CD661D>{0}</color>", (k + 1).ToString());
+                    score_column += string.Format("\n<color=#CD661D>{0}</color>", score_ranking[k].ToString());
                 }
                 else
                 {
-                    i += string.Format("\n<color=#0000FF>{0}</color>", (k + 1).ToString());
-                    j += string.Format("\n<color=#0000FF>{0}</color>", score_ranking[k].ToString());
+                    rank_column += string.Format("\n<color=#0000FF>{0}</color>", (k + 1).ToString());
+                    score_column += string.Format("\n<color=#0000FF>{0}</color>", score_ranking[k].ToString());
                 }
             }
         }
-        raning_T.text = i;
-        score_T.text = j;
+        raning_T.text = rank_column;
+        score_T.text = score_column;
         ranking_menu.GetComponent<Animator>().Play("OpenMenu");
 
         nowOpen_menu = ranking_menu;
